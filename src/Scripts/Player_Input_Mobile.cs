@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class Player_Input_Mobile : MonoBehaviour {
+
+	[SerializeField]
+	private float constraints;
+	
+	[SerializeField]
+	private float speed;
+	
+	// Update is called once per frame
+	void Update () {
+		int width = Screen.width;
+
+		width /= 2;
+
+		foreach (Touch t in Input.touches)
+		{
+			if (t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
+			{
+				if (t.position.x < width)
+				{
+					transform.Translate(new Vector3(speed * Time.deltaTime, 0, 0));
+				}
+				else
+				{
+					transform.Translate(new Vector3(-speed * Time.deltaTime, 0, 0));
+				}
+
+				return;
+			}
+		}
+	}
+}
