@@ -139,8 +139,7 @@ public class Score_Manager : MonoBehaviour {
     {
         if (!File.Exists(FilePath))
         {
-            ulong new_score = 0;
-            File.WriteAllText(FilePath, new_score.ToString());
+            SaveScoreFile();
         }
         else
         {
