@@ -38,7 +38,7 @@ namespace UnityEngine
 			map[g.transform] = c.transform;
 			c.transform.localPosition = g.transform.localPosition;
 			c.transform.rotation = g.transform.rotation;
-			foreach (var k in g.components.Skip(1))
+			foreach (var k in g.components.Skip(1)) // the first is the transform, made with the object
 			{
 				var n = (Component)k.MemberwiseClone();
 				c.components.Add(n);
