@@ -4,6 +4,7 @@
 // as closing the window would.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -50,7 +51,7 @@ public static class Levels
 				Input.horizontal = word[1] == "left" ? -1 : word[1] == "right" ? 1 : 0;
 				break;
 			case "touch":
-				Input.touches = new[] { new Touch { position = new Vector2(float.Parse(word[1]), 0), phase = TouchPhase.Stationary } };
+				Input.touches = new[] { new Touch { position = new Vector2(float.Parse(word[1], CultureInfo.InvariantCulture), 0), phase = TouchPhase.Stationary } };
 				break;
 			case "untouch":
 				Input.touches = new Touch[0];
@@ -67,7 +68,7 @@ public static class Levels
 				if (slider == null)
 					Console.WriteLine("no such slider on screen: " + word[1]);
 				else
-					slider.value = float.Parse(word[2]);
+					slider.value = float.Parse(word[2], CultureInfo.InvariantCulture);
 				break;
 			case "show":
 				Console.Write(Show());
