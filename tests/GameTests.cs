@@ -1,6 +1,7 @@
 // Each test starts the game afresh in a temporary folder through the start's own levels (example/), drives frames
 // and input as the start does, and checks what a player sees or what the files hold.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -16,6 +17,7 @@ public class GameTests : IDisposable
 	readonly string folder = Directory.CreateTempSubdirectory().FullName;
 	readonly StringWriter log = new StringWriter();
 	readonly TextWriter console = Console.Out;
+	readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
 	public GameTests()
 	{
@@ -26,6 +28,7 @@ public class GameTests : IDisposable
 	public void Dispose()
 	{
 		Console.SetOut(console);
+		CultureInfo.CurrentCulture = culture;
 		Directory.Delete(folder, true);
 	}
 
@@ -89,6 +92,8 @@ public class GameTests : IDisposable
 		Assert.Equal(-2, Runner.x, 3);
 		Run("touch 700", "wait 5", "untouch", "wait 5");
 		Assert.Equal(-2.5, Runner.x, 3);
+		Run("touch 700", "wait 10");
+		Assert.Equal(-3f, Runner.x);
 	}
 
 	[Fact]
@@ -184,6 +189,8 @@ public class GameTests : IDisposable
 	[Fact]
 	public void Sliders_set_the_volumes_which_are_saved_on_quit_and_read_at_the_next_start()
 	{
+		// a locale whose decimal separator is the file's own comma
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Run("click options", "slider Music 0.2", "slider Coin 0.8", "slider Footstep 0.3", "slider Pillar 0.4");
 		var sounds = SFX_Manager.instance;
 		Assert.Equal((0.2f, 0.2f, 0.4f, 0.3f, 0.4f), (sounds.Music_Volume, sounds.Music.volume, sounds.CoinPickup_Volume, sounds.Footstep_Volume, sounds.Pillar_Volume));

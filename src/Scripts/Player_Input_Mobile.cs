@@ -26,6 +26,7 @@ public class Player_Input_Mobile : MonoBehaviour {
 				{
 					transform.Translate(new Vector3(-speed * Time.deltaTime, 0, 0));
 				}
+				transform.position = new Vector3(Mathf.Clamp(transform.position.x, -constraints, constraints), transform.position.y, transform.position.z);
 
 				return;
 			}

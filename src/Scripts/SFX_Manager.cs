@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
 using System;
+using System.Globalization;
 
 using UnityEngine.UI;
 
@@ -181,20 +182,20 @@ public class SFX_Manager : MonoBehaviour
 			}
 			else
 			{
-				Music_Volume = System.Convert.ToSingle(dataValues[0]);
-                Footstep_Volume = System.Convert.ToSingle(dataValues[1]);
-                CoinPickup_Volume = System.Convert.ToSingle(dataValues[2]);
-                Pillar_Volume = System.Convert.ToSingle(dataValues[3]);
+				Music_Volume = System.Convert.ToSingle(dataValues[0], CultureInfo.InvariantCulture);
+                Footstep_Volume = System.Convert.ToSingle(dataValues[1], CultureInfo.InvariantCulture);
+                CoinPickup_Volume = System.Convert.ToSingle(dataValues[2], CultureInfo.InvariantCulture);
+                Pillar_Volume = System.Convert.ToSingle(dataValues[3], CultureInfo.InvariantCulture);
 			}
 		}
 	}
 
 	void SaveOptionsFile ()
 	{
-		string saveString = Music_Volume.ToString() + ",";
-		saveString += Footstep_Volume.ToString() + ",";
-		saveString += CoinPickup_Volume.ToString() + ",";
-		saveString += Pillar_Volume.ToString();
+		string saveString = Music_Volume.ToString(CultureInfo.InvariantCulture) + ",";
+		saveString += Footstep_Volume.ToString(CultureInfo.InvariantCulture) + ",";
+		saveString += CoinPickup_Volume.ToString(CultureInfo.InvariantCulture) + ",";
+		saveString += Pillar_Volume.ToString(CultureInfo.InvariantCulture);
 
 		File.WriteAllText(FilePath,saveString);
 	}

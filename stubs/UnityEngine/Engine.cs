@@ -147,6 +147,11 @@ namespace UnityEngine
 		public static int Range(int min, int max) => random.Next(min, max);
 	}
 
+	public static class Mathf
+	{
+		public static float Clamp(float value, float min, float max) => Math.Clamp(value, min, max);
+	}
+
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message);
