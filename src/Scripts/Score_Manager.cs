@@ -101,14 +101,14 @@ public class Score_Manager : MonoBehaviour {
     // Adds a certain amount of score
     public void AddScore (ulong score)
     {
-        m_score += score * (uint)m_score_multiplier;
-        totalScore += score * (uint)m_score_multiplier;
+        m_score += score * m_score_multiplier;
+        totalScore += score * m_score_multiplier;
         UpdateScoreUI();
     }
 
     void UpdateScoreUI ()
     {
-        UI_Manager.instance.UI_SetScore((float)m_score);
+        UI_Manager.instance.UI_SetScore(m_score);
     }
 	
     //saves high score
@@ -196,9 +196,9 @@ public class Score_Manager : MonoBehaviour {
     {
         if (numberOfRuns != 0)
         {
-            averageScore = (float)(totalScore / numberOfRuns);
-            averageDistance = totalDistance / (float)numberOfRuns;
-            averageCoins = (float)(totalCoins / numberOfRuns);
+            averageScore = totalScore / numberOfRuns;
+            averageDistance = totalDistance / numberOfRuns;
+            averageCoins = totalCoins / numberOfRuns;
         }
         else
         {

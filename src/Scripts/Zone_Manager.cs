@@ -30,7 +30,7 @@ public class Zone_Manager : MonoBehaviour {
 	{
 		foreach (GameObject go in start_zones)
 		{
-			GameObject temp = (GameObject)Instantiate(go);
+			GameObject temp = Instantiate(go);
 
             zone_list.Add(temp);
 		}
