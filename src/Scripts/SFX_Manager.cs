@@ -172,8 +172,7 @@ public class SFX_Manager : MonoBehaviour
 		}
 		else
 		{
-			string path = File.ReadAllText(FilePath);
-			string[] dataValues = path.Split(new char[] {','}, StringSplitOptions.RemoveEmptyEntries);
+			string[] dataValues = File.ReadAllText(FilePath).Split(new char[] {','}, StringSplitOptions.RemoveEmptyEntries);
 			
 			if(dataValues.Length != 4)
 			{
